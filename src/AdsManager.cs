@@ -1,0 +1,209 @@
+using UnityEngine;
+using System;
+using GoogleMobileAds.Api;
+
+public class AdsManager : MonoBehaviour
+{
+    private BannerView bannerView;
+
+    private RewardBasedVideoAd rewardBasedVideo;
+
+    private InterstitialAd interstitial;
+
+    private OnAdsVideoIgnoreReward videoRewardIgnoreCallback;
+    private OnAdsVideoReward videoRewardCallBack;
+
+    private OnAdsInterstitial interstitialCallBack;
+
+    private bool isAdInit;
+    private bool isGetBonus;
+    public void Awake()
+    {
+        isAdInit = false;
+    }
+    public bool IsAdReady()
+    {
+        if (rewardBasedVideo.IsLoaded() && (interstitial.IsLoaded() || Manager.Game.IsRemoveAds) && (bannerView != null || Manager.Game.IsRemoveAds))
+        {
+            return true;
+        }
+        else
+        {
+            return false;
+        }
+    }
+    public void Init()
+    {
+        string appId = Common.ADMOD_APP_ID;
+        MobileAds.Initialize(appId);
+
+        isAdInit = true;
+
+        rewardBasedVideo = RewardBasedVideoAd.Instance;
+        rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
+        rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+
+        showBannerAd();
+        RequestInterstitial();
+        RequestRewardBasedVideo();
+
+
+
+    }
+
+    private AdRequest createAdRequest()
+    {
+        return new AdRequest.Builder()
+                                .AddTestDevice("SIMULATOR")
+                                .AddTestDevice(Common.ADMOD_TEST_DEVICE_ID)  // My test device.
+                                .Build();
+    }
+
+    public void RemoveAds()
+    {
+        bannerView.Hide();
+    }
+
+
+    public void showBannerAd()
+    {
+        string adId = Common.ADMOD_BANNER_ID;
+        if (Manager.Game.IsRemoveAds)
+        {
+            return;
+        }
+
+        bannerView = new BannerView(adId, AdSize.SmartBanner, AdPosition.Bottom);
+
+        AdRequest request = new AdRequest.Builder()
+                .Build();
+
+        bannerView.LoadAd(createAdRequest());
+    }
+
+    public void RequestRewardBasedVideo()
+    {
+        if (!isAdInit)
+        {
+            return;
+        }
+        Debug.Log("RequestRewardBasedVideo");
+        
+        string adUnitId = Common.ADMOD_VIDEO_ID;
+        rewardBasedVideo.LoadAd(createAdRequest(), adUnitId);
+    }
+
+    public bool IsRewardVideoReady()
+    {
+        if (isAdInit && rewardBasedVideo.IsLoaded())
+        {
+            return true;
+        }
+        return false;
+    }
+
+    public void ShowRewardVideo(OnAdsVideoReward completeCallBack, OnAdsVideoIgnoreReward ignoreCallBack)
+    {
+        if (isAdInit && rewardBasedVideo.IsLoaded())
+        {
+            isGetBonus = false;
+            videoRewardCallBack = completeCallBack;
+            videoRewardIgnoreCallback = ignoreCallBack;
+            rewardBasedVideo.Show();
+        }
+    }
+
+    private void HandleRewardBasedVideoRewarded(object sender, Reward args)
+    {
+        isGetBonus = true;
+        Debug.Log("HandleRewardBasedVideoRewarded");
+    }
+
+    public void HandleRewardBasedVideoClosed(
+                    object sender, EventArgs args)
+    {
+        MonoBehaviour.print(
+            "HandleRewardBasedVideoClosed event received");
+
+        RequestRewardBasedVideo();
+        if (isGetBonus)
+        {
+            videoRewardCallBack();
+            isGetBonus = false;
+        }
+        videoRewardIgnoreCallback();
+
+    }
+
+
+    public void RequestInterstitial()
+    {
+        if (!isAdInit || Manager.Game.IsRemoveAds)
+        {
+            return;
+        }
+
+        string adUnitId = Common.ADMOD_INTERSTITIAL;
+        interstitial = new InterstitialAd(adUnitId);
+        interstitial.LoadAd(createAdRequest());
+    }
+
+    public void SetInterstitialClosedCallBack(OnAdsInterstitial callBack)
+    {
+        if (!isAdInit || Manager.Game.IsRemoveAds)
+        {
+            return;
+        }
+
+        interstitial.OnAdClosed += HandleOnAdClosed;
+        interstitialCallBack = callBack;
+    }
+
+
+    public bool IsInterstitialReady()
+    {
+        if (!isAdInit || Manager.Game.IsRemoveAds)
+        {
+            return false;
+        }
+        if (interstitial != null)
+        {
+            if (interstitial.IsLoaded())
+            {
+                return true;
+            }
+            return false;
+        }
+        RequestInterstitial();
+        return false;
+
+    }
+
+    public void ShowInterstitial()
+    {
+        if (interstitial != null)
+        {
+            interstitial.Show();
+        }
+    }
+
+    public void HandleOnAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)
+    {
+        MonoBehaviour.print("HandleFailedToReceiveAd event received with message: " + args.Message);
+        // Handle the ad failed to load event.
+        if (interstitialCallBack != null)
+        {
+            interstitialCallBack();
+        }
+    }
+
+
+    public void HandleOnAdClosed(object sender, EventArgs args)
+    {
+        MonoBehaviour.print("HandleAdClosed event received");
+        if (interstitialCallBack != null)
+        {
+            interstitialCallBack();
+        }
+    }
+}
