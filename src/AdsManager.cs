@@ -207,3 +207,7 @@ public class AdsManager : MonoBehaviour
         }
     }
 }
+
+public delegate void OnAdsVideoReward();
+public delegate void OnAdsVideoIgnoreReward();
+public delegate void OnAdsInterstitial();

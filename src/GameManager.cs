@@ -100,3 +100,6 @@ public class GameManager : MonoBehaviour
         }
     }
 }
+
+public delegate void ExecuteCallBack();
+public delegate void NextFrameCallBack();

@@ -153,8 +153,8 @@ public class GamePlayScreen : BaseScreen
     {
         if (maxTryCount == 3)
         {
-            // Hidden markers are never re-enabled here, so calling with 3 after 5 works but going
-            // back up from 3 to 5 leaves markers 4 and 5 hidden.
+            // Each count shows exactly its markers, so going up from 3 after a purchase shows 4
+            // and 5 again.
             this.retryGroupRec.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -273);
             this.retry4Img.gameObject.SetActive(false);
             this.retry5Img.gameObject.SetActive(false);
@@ -162,11 +162,14 @@ public class GamePlayScreen : BaseScreen
         else if (maxTryCount == 4)
         {
             this.retryGroupRec.GetComponent<RectTransform>().anchoredPosition = new Vector3(-20, -273);
+            this.retry4Img.gameObject.SetActive(true);
             this.retry5Img.gameObject.SetActive(false);
         }
         else if (maxTryCount == 5)
         {
             this.retryGroupRec.GetComponent<RectTransform>().anchoredPosition = new Vector3(-40, -273);
+            this.retry4Img.gameObject.SetActive(true);
+            this.retry5Img.gameObject.SetActive(true);
         }
     }
 

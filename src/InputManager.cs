@@ -30,14 +30,15 @@ public class InputManager : MonoBehaviour
     {
         if (isActive)
         {
-            // MouseInput is never reached from here, so on the mouse path presses arrive only
-            // through TouchObjectInput.
+            // The mouse path polls here as the touch path does; presses over an object that takes
+            // pointer events are left to that object's handler.
             switch (inputType)
             {
                 case InputMethod.KeyBoardInput:
                     KeyboardInput();
                     break;
                 case InputMethod.MouseInput:
+                    MouseInput();
                     break;
                 case InputMethod.TouchInput:
                     TouchInput();
@@ -82,7 +83,7 @@ public class InputManager : MonoBehaviour
             // jump.
             if (Manager.Game.CurrentState() == typeof(GamePlayState))
             {
-                if (Manager.Map.GameState == Common.GAME_STATE.NOT_READY_YET)
+                if (Manager.Map.GameState == Common.GAME_STATE.START)
                 {
                     Manager.Map.StickManPrepareAndJump();
                 }
@@ -140,7 +141,7 @@ public class InputManager : MonoBehaviour
 
             if (Manager.Game.CurrentState() == typeof(GamePlayState))
             {
-                if (Manager.Map.GameState == Common.GAME_STATE.NOT_READY_YET)
+                if (Manager.Map.GameState == Common.GAME_STATE.START)
                 {
                     Manager.Map.StickManPrepareAndJump();
                 }
@@ -208,7 +209,7 @@ public class InputManager : MonoBehaviour
 
                 if (Manager.Game.CurrentState() == typeof(GamePlayState))
                 {
-                    if (Manager.Map.GameState == Common.GAME_STATE.NOT_READY_YET)
+                    if (Manager.Map.GameState == Common.GAME_STATE.START)
                     {
                         Manager.Map.StickManPrepareAndJump();
                     }
@@ -279,4 +280,11 @@ public class InputManager : MonoBehaviour
         startPoint = swipeDelta = Vector2.zero;
         isDragging = false;
     }
+}
+
+public enum InputMethod
+{
+    KeyBoardInput,
+    MouseInput,
+    TouchInput
 }

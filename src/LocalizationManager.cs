@@ -216,3 +216,31 @@ public class LocalizationManager : MonoBehaviour
         return stringMap[id];
     }
 }
+
+public enum STRING_ID
+{
+    MAIN_GUIDE,
+    LEVEL_TITLE,
+    RESTART,
+    GUIDE_PLAY,
+    GUIDE_RETRY,
+    GUIDE_NEXT_LEVEL,
+    GUIDE_RESTART,
+    TITLE_TARGET,
+    TITLE_RESULT,
+    TITLE_RESULT_FAIL,
+    TITLE_RESULT_GOOD,
+    TITLE_RESULT_AWESOME,
+    TITLE_RESULT_PERFECT,
+    TITLE_RESULT_GAME_OVER,
+    TITLE_RESULT_CONGAT,
+    TARGET1_DONE_ALL,
+    DEGREE,
+    FAIL,
+    FORWARD,
+    REVERT,
+    PAUSE_HOME,
+    PAUSE_RESUME,
+    PAUSE_REMOVE_ADS,
+    PAUSE_BUY_TRY
+}

@@ -18,4 +18,12 @@ public class MainMenuState : BaseState
         // Leaving only hides the screen; the loaded level stays in place.
         Manager.UI.HideScreen(Common.SCREEN_TYPE.MAIN_MENU);
     }
+
+    public override void OnPause()
+    {
+    }
+
+    public override void OnUpdate()
+    {
+    }
 }

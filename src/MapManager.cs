@@ -291,9 +291,8 @@ public class MapManager : MonoBehaviour
     Manager.Sound.PlaySound(Common.SOUND_ITEM.INTO_WATER, volume);
     waterBlastCtrl.Active(waterBlashPosX, volume);
     var c1 = (rotateResult >= rotateRequire) ? true : false;
-    // The angle check is strict, so an angle equal to angleRequire fails even though it is graded
-    // GOOD below.
-    var c2 = (angleResult < angleRequire) ? true : false;
+    // An angle equal to angleRequire passes, as it is graded GOOD below.
+    var c2 = (angleResult <= angleRequire) ? true : false;
     if (angleResult == 0)
     {
       angleResultLevel = Common.ANGLE_RESULT_LEVEL.PERFECT;

@@ -158,3 +158,5 @@ public class MyBezierCurve : MonoBehaviour
     }
     #endregion
 }
+
+public delegate void MoveCallBackFucntion();

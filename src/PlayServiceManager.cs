@@ -9,6 +9,7 @@ public class PlayServiceManager : MonoBehaviour
   public bool IsReady { get => isConnectToGooglePlayServices; }
   public void Init()
   {
+    ConnectToGoogleServices();
   }
 
   private bool ConnectToGoogleServices()

@@ -333,3 +333,14 @@ public class StickManController : MonoBehaviour {
 
     }
 }
+
+public enum STICKMAN_STATE
+{
+    NONE,
+    WALK,
+    IDLE,
+    JUMP,
+    CURL,
+    STRETCH,
+    SWIM
+}
