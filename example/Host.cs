@@ -246,7 +246,7 @@ public class Host
     }
 
     /// <summary>
-    /// Runs the game for this many seconds of frames, at FramesPerSecond.
+    /// Runs the game for this many seconds of frames, at FramesPerSecond; at least one frame.
     /// </summary>
     public void Wait(float seconds)
     {
@@ -273,11 +273,12 @@ public class Host
     }
 
     /// <summary>
-    /// Clicks a button that shows on screen, by its short name; false when none shows.
+    /// Clicks a button that shows on the screen on top (the pause popup covers the others), by its
+    /// short name; false when none shows there.
     /// </summary>
     public bool Click(string name)
     {
-        Button button = screens.SelectMany(screen => screen.GetComponentsInChildren<Button>(true)).FirstOrDefault(b => b.gameObject.name == name && Shows(b.gameObject));
+        Button button = screens.LastOrDefault(Shows)?.GetComponentsInChildren<Button>(true).FirstOrDefault(b => b.gameObject.name == name && Shows(b.gameObject));
         if (button == null)
         {
             return false;

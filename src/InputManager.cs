@@ -30,8 +30,8 @@ public class InputManager : MonoBehaviour
     {
         if (isActive)
         {
-            // The mouse path polls here as the touch path does; presses over an object that takes
-            // pointer events are left to that object's handler.
+            // The mouse path polls here as the touch path does; a press over an object that takes
+            // pointer events is left to that object's handler.
             switch (inputType)
             {
                 case InputMethod.KeyBoardInput:

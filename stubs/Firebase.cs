@@ -1,6 +1,6 @@
 // Stand-in for Firebase and Firebase Analytics (Firebase, Firebase.Analytics): the dependency check
-// answers Available from a worker thread; analytics keeps each event logged while collection is on,
-// and prints it on one line, name and parameter.
+// answers Available from a worker thread; analytics keeps each event logged and prints it on one
+// line, name and parameter.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -82,12 +82,9 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, Parameter parameter)
         {
-            if (collectionEnabled)
-            {
-                string line = name + " " + parameter.name + "=" + parameter.value;
-                Events.Add(line);
-                Console.WriteLine("Analytics: " + line);
-            }
+            string line = name + " " + parameter.name + "=" + parameter.value;
+            Events.Add(line);
+            Console.WriteLine("Analytics: " + line);
         }
     }
 }

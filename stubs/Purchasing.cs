@@ -139,7 +139,7 @@ namespace UnityEngine.Purchasing
             UnityPurchasing.paid = paid;
         }
 
-        class Store : IStoreController, IExtensionProvider
+        class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {
             internal IStoreListener listener;
 
@@ -157,12 +157,17 @@ namespace UnityEngine.Purchasing
                 }
             }
 
-            /// <summary>
-            /// No platform store, so no extension.
-            /// </summary>
             public T GetExtension<T>() where T : IStoreExtension
             {
-                return default(T);
+                return (T)(IStoreExtension)this;
+            }
+
+            /// <summary>
+            /// There is no platform store to restore from: the restore fails.
+            /// </summary>
+            public void RestoreTransactions(Action<bool> callback)
+            {
+                callback(false);
             }
         }
     }

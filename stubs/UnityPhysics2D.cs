@@ -37,8 +37,24 @@ namespace UnityEngine
         Vector2 force;
         float torque;
         List<Collider2D> touching = new List<Collider2D>();
+        RigidbodyType2D type = RigidbodyType2D.Dynamic;
 
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        /// <summary>
+        /// A static body does not move: making it static stops it.
+        /// </summary>
+        public RigidbodyType2D bodyType
+        {
+            get { return type; }
+            set
+            {
+                type = value;
+                if (value == RigidbodyType2D.Static)
+                {
+                    velocity = Vector2.zero;
+                    angularVelocity = 0;
+                }
+            }
+        }
         public float mass = 1f;
         public float gravityScale = 1f;
         public Vector2 velocity;
@@ -76,10 +92,12 @@ namespace UnityEngine
         internal void Step(float dt, List<Collider2D> colliders)
         {
             Collider2D shape = GetComponent<Collider2D>();
-            BuoyancyEffector2D water = touching.Select(collider => collider.GetComponent<BuoyancyEffector2D>()).FirstOrDefault(effector => effector != null && effector.enabled);
+            Collider2D water = touching.FirstOrDefault(collider => collider.GetComponent<BuoyancyEffector2D>()?.enabled == true);
             if (water != null)
             {
-                velocity = new Vector2(water.flowMagnitude, 0);
+                // Floats: sinks until its middle is under the surface, then drifts with the flow.
+                bool under = shape.Box().center.y <= water.Box().max.y;
+                velocity = new Vector2(water.GetComponent<BuoyancyEffector2D>().flowMagnitude, under ? 0 : velocity.y + Physics2D.gravity.y * gravityScale * dt);
                 angularVelocity = 0;
             }
             else
@@ -188,7 +206,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// On a trigger: a body inside stops sinking and turning, and drifts along x at flowMagnitude.
+    /// On a trigger: a body inside stops turning, sinks no further than half under the surface, and
+    /// drifts along x at flowMagnitude.
     /// </summary>
     public class BuoyancyEffector2D : Behaviour
     {

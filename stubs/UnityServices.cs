@@ -134,9 +134,10 @@ namespace UnityEngine
 
         internal static void Load()
         {
-            path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE") ?? "playerprefs.txt";
+            path = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE");
+            path = string.IsNullOrEmpty(path) ? "playerprefs.txt" : path;
             values.Clear();
-            foreach (string[] pair in File.Exists(path) ? File.ReadAllLines(path).Select(line => line.Split('=')) : new string[0][])
+            foreach (string[] pair in File.Exists(path) ? File.ReadAllLines(path).Select(line => line.Split('=')).Where(pair => pair.Length == 2) : new string[0][])
             {
                 values[pair[0]] = int.Parse(pair[1]);
             }
@@ -272,6 +273,8 @@ namespace UnityEngine
             held = false;
             downFrame = upFrame = -1;
             touches = new Touch[0];
+            mousePosition = Vector3.zero;
+            simulateMouseWithTouches = true;
         }
     }
 

@@ -126,6 +126,8 @@ public class JobTests
         Assert.Contains("[restart]  Restart", Line(play, "HUD"));
         Assert.True(play.Host.Click("restart"));
         play.UntilIdle();
+        play.Wait(1);
+        Assert.Equal(Manager.Map.cliffCtrl.RightEdgeX - 0.3f, Manager.Map.stickManCtrl.transform.position.x, 2);
         Assert.Contains("LEVEL  1  try1:TryUsed  try2:TryNonUsed  try3:TryNonUsed  Target  Forward  1.5", Line(play, "HUD"));
     }
 
