@@ -211,11 +211,6 @@ namespace UnityEngine
             return gameObject.GetComponentInChildren(type);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return gameObject.GetComponentInChildren<T>();
-        }
-
         internal Component Clone()
         {
             var clone = (Component)MemberwiseClone();
