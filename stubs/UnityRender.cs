@@ -26,11 +26,6 @@ namespace UnityEngine
         {
             floats[name] = value;
         }
-
-        public float GetFloat(string name)
-        {
-            return floats.TryGetValue(name, out float value) ? value : 0f;
-        }
     }
 
     public class Renderer : Component

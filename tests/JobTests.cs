@@ -91,11 +91,14 @@ public class JobTests
     {
         using var play = new Play("CurTry=3");
         play.StartLevel();
+        Assert.DoesNotContain("extra", Line(play, "HUD"));
         play.Dive();
         Assert.Equal(Common.GAME_STATE.WATCH_VIDEO, Manager.Map.GameState);
         play.Wait(0.5f);
         Assert.EndsWith("  6", Line(play, "HUD"));
-        play.Wait(3);
+        play.Wait(2);
+        Assert.EndsWith("  4", Line(play, "HUD"));
+        play.Wait(1);
         Assert.EndsWith("  3  [skip]", Line(play, "HUD"));
         if (answer == "watch")
         {
@@ -111,7 +114,7 @@ public class JobTests
         {
             Assert.True(play.Host.Click("skip"));
         }
-        play.Wait(4);
+        play.Wait(answer == "skip" ? 1 : 4);
         Assert.Equal(Common.GAME_STATE.GAME_OVER, Manager.Map.GameState);
         Assert.Contains("Game Over", Line(play, "HUD"));
     }

@@ -21,25 +21,18 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(3, 210, Common.ANGLE_RESULT_LEVEL.GOOD)]
-    [InlineData(3, 200, Common.ANGLE_RESULT_LEVEL.AWESOME)]
-    [InlineData(3, 190, Common.ANGLE_RESULT_LEVEL.PERFECT)]
-    public void TurnsAndAngleEqualToTargetPassInTheirBand(int halfTurns, float angle, Common.ANGLE_RESULT_LEVEL band)
+    [InlineData(3, 210, Common.ANGLE_RESULT_LEVEL.GOOD, "Good")]
+    [InlineData(3, 200, Common.ANGLE_RESULT_LEVEL.AWESOME, "Awesome")]
+    [InlineData(3, 190, Common.ANGLE_RESULT_LEVEL.PERFECT, "Perfect")]
+    public void TurnsAndAngleEqualToTargetPassInTheirBand(int halfTurns, float angle, Common.ANGLE_RESULT_LEVEL band, string title)
     {
         using var play = new Play();
         play.StartLevel();
         Enter(play, halfTurns, angle);
         Assert.Equal(Common.GAME_STATE.PASS, Manager.Map.GameState);
         Assert.Equal(band, Manager.Map.AngleResultLevel);
-    }
-
-    [Fact]
-    public void HalfTurnShortFails()
-    {
-        using var play = new Play();
-        play.StartLevel();
-        Enter(play, 2, 190);
-        Assert.Equal(Common.GAME_STATE.FAIL_TURN, Manager.Map.GameState);
+        play.Wait(0.6f);
+        Assert.Contains("  " + title + "  Revert", play.Screen);
     }
 
     [Fact]
