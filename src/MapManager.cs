@@ -40,7 +40,8 @@ public class MapManager : MonoBehaviour
 
   public Common.DIVE_TYPE GetDevieType()
   {
-    return levelInfo[curLevel].diveType;
+    // A pass has already advanced curLevel, so its result names the level just dived.
+    return levelInfo[gameState == Common.GAME_STATE.PASS ? curLevel - 1 : curLevel].diveType;
   }
 
   public float RotateRequire { get => rotateRequire; }

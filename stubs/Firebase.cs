@@ -1,6 +1,6 @@
 // Stand-in for Firebase and Firebase Analytics (Firebase, Firebase.Analytics): the dependency check
-// answers Available from a worker thread; analytics keeps each event logged and prints it on one
-// line, name and parameter.
+// answers Available from a worker thread; analytics, once collection is on, keeps each event logged
+// and prints it on one line, name and parameter.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -48,11 +48,6 @@ namespace Firebase.Analytics
 
         public static List<string> Events { get; } = new List<string>();
 
-        public static bool CollectionEnabled
-        {
-            get { return collectionEnabled; }
-        }
-
         internal static void Reset()
         {
             collectionEnabled = false;
@@ -82,6 +77,10 @@ namespace Firebase.Analytics
 
         public static void LogEvent(string name, Parameter parameter)
         {
+            if (!collectionEnabled)
+            {
+                return;
+            }
             string line = name + " " + parameter.name + "=" + parameter.value;
             Events.Add(line);
             Console.WriteLine("Analytics: " + line);

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using Firebase.Analytics;
 using Spine.Unity;
@@ -53,7 +54,7 @@ public class JobTests
         play.StartLevel();
         play.Dive(0.65f);
         Assert.Equal(Common.GAME_STATE.PASS, Manager.Map.GameState);
-        Assert.Matches("(Perfect|Awesome|Good)  Revert  1.5  mark1:Pass  [0-9]+ degree  mark2:Pass  tap to next level$", Line(play, "HUD"));
+        Assert.Matches("(Perfect|Awesome|Good)  Forward  1.5  mark1:Pass  [0-9]+ degree  mark2:Pass  tap to next level$", Line(play, "HUD"));
         Assert.All(Manager.Map.stickManIdleCtrlList, spectator => Assert.Equal("happy", spectator.GetComponent<SkeletonAnimation>().AnimationName));
         Assert.Contains("CurLevel=2", play.Saved);
     }
@@ -268,8 +269,8 @@ public class JobTests
     public void AnalyticsLogsLevelStartEndAndClicks()
     {
         using var play = new Play();
-        Assert.True(SpinWait.SpinUntil(() => FirebaseAnalytics.CollectionEnabled, 5000));
-        Thread.Sleep(100);
+        FieldInfo initialized = typeof(FirebaseManager).GetField("firebaseInitialized", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.True(SpinWait.SpinUntil(() => (bool)initialized.GetValue(Manager.Firebase), 5000));
         play.Host.Click("music");
         play.StartLevel();
         play.Dive(0.65f);

@@ -32,7 +32,7 @@ public class RuleTests
         Assert.Equal(Common.GAME_STATE.PASS, Manager.Map.GameState);
         Assert.Equal(band, Manager.Map.AngleResultLevel);
         play.Wait(0.6f);
-        Assert.Contains("  " + title + "  Revert", play.Screen);
+        Assert.Contains("  " + title + "  Forward", play.Screen);
     }
 
     [Fact]
