@@ -23,7 +23,7 @@ public class AdsManager : MonoBehaviour
     }
     public bool IsAdReady()
     {
-        if (rewardBasedVideo.IsLoaded() && (interstitial.IsLoaded() || Manager.Game.IsRemoveAds) && (bannerView != null || Manager.Game.IsRemoveAds))
+        if (rewardBasedVideo.IsLoaded() && (Manager.Game.IsRemoveAds || interstitial.IsLoaded()) && (bannerView != null || Manager.Game.IsRemoveAds))
         {
             return true;
         }
@@ -131,7 +131,10 @@ public class AdsManager : MonoBehaviour
             videoRewardCallBack();
             isGetBonus = false;
         }
-        videoRewardIgnoreCallback();
+        else
+        {
+            videoRewardIgnoreCallback();
+        }
 
     }
 

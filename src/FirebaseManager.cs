@@ -43,7 +43,7 @@ public class FirebaseManager : MonoBehaviour
           FirebaseAnalytics.UserPropertySignUpMethod,
           "Google");
         // Set the user ID.
-        FirebaseAnalytics.SetUserId("uber_user_510");
+        FirebaseAnalytics.SetUserId(SystemInfo.deviceUniqueIdentifier);
 
         
         // Set default session duration values.

@@ -69,6 +69,8 @@ public class GamePausePopup : BaseScreen
   protected override void PlayHideAnimation()
   {
     animator.SetBool("IsShow", false);
+    // A show blur still fading in is stopped, so it cannot freeze time after the popup has gone.
+    StopAllCoroutines();
 
     // Input comes back and the canvas turns off only after the blur has faded out, so taps cannot
     // reach the game during the fade.

@@ -42,6 +42,9 @@ public class MyBezierCurve : MonoBehaviour
         this.StartPoint = start;
         this.EndPoint = end;
 
+        // A move still running is ended, as it would snap to this move's end point.
+        StopAllCoroutines();
+        callStackSize = 0;
         var moveMethod = this.MoveBezierCoroutine(callBack);
         StartCoroutine(moveMethod);
         // Counts moves in flight; a finishing move calls back only if it's the last one running,
@@ -56,6 +59,8 @@ public class MyBezierCurve : MonoBehaviour
         this.StartPoint = start;
         this.EndPoint = end;
 
+        StopAllCoroutines();
+        callStackSize = 0;
         var moveMethod = this.MoveLinearCoroutine(callBack);
         StartCoroutine(moveMethod);
         callStackSize++;

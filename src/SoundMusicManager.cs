@@ -106,6 +106,11 @@ public class SoundMusicManager : MonoBehaviour
 
   public void PlaySwimSound()
   {
+    if (isMuteSound)
+    {
+      return;
+    }
+
     audioSourceSwimSound.PlayLoopingSoundManaged(1, 1);
   }
 

@@ -1,6 +1,6 @@
 // Stand-in for Firebase and Firebase Analytics (Firebase, Firebase.Analytics): the dependency check
 // answers Available from a worker thread; analytics, once collection is on, keeps each event logged
-// and prints it on one line, name and parameter.
+// and prints it on one line, name and parameter, as it prints the user id.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -65,6 +65,7 @@ namespace Firebase.Analytics
 
         public static void SetUserId(string userId)
         {
+            Console.WriteLine("Analytics: user id " + userId);
         }
 
         public static void SetMinimumSessionDuration(TimeSpan timeSpan)

@@ -237,6 +237,11 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
+        public void StopAllCoroutines()
+        {
+            EngineHost.StopCoroutines(this);
+        }
+
         public static void print(object message)
         {
             Debug.Log(message);
@@ -503,6 +508,11 @@ namespace UnityEngine
             coroutines.Add(routine);
             Step(routine);
             return routine;
+        }
+
+        internal static void StopCoroutines(MonoBehaviour owner)
+        {
+            coroutines.RemoveAll(routine => routine.owner == owner);
         }
 
         static void Resume(bool endOfFrame)

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's services (UnityEngine): time, application, screen, camera, log,
-// saved preferences, resources, input and the social sign-in, as plain state on this host.
+// Stand-in for the Unity engine's services (UnityEngine): time, application, device id, screen,
+// camera, log, saved preferences, resources, input and the social sign-in, as plain state on this
+// host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -58,6 +59,17 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
+        }
+    }
+
+    public static class SystemInfo
+    {
+        /// <summary>
+        /// This machine's name stands for the device's own id.
+        /// </summary>
+        public static string deviceUniqueIdentifier
+        {
+            get { return Environment.MachineName; }
         }
     }
 

@@ -104,8 +104,9 @@ public class JobTests
         if (answer == "watch")
         {
             play.Host.Tap();
+            play.Until(() => play.Log.Contains("Ad: rewarded video played to its end"));
+            Assert.False(Manager.UI.gamePlayScreen.restartBt.gameObject.activeSelf);
             play.Wait(1);
-            Assert.Contains("Ad: rewarded video played to its end", play.Log);
             Assert.Equal(Common.GAME_STATE.START, Manager.Map.GameState);
             Assert.Contains("try3:TryUsed  extra:TryUsed", Line(play, "HUD"));
             Assert.Equal(4, Manager.Map.CurRetryCount);
@@ -167,6 +168,13 @@ public class JobTests
         Assert.Null(Line(play, "Pause"));
         Assert.Contains("music on", play.Screen);
         Assert.True(Time.time > now);
+
+        play.Host.Click("pause");
+        play.Wait(0.2f);
+        play.Host.Click("resume");
+        play.Wait(1);
+        Assert.Null(Line(play, "Pause"));
+        Assert.Equal(1, Time.timeScale);
 
         play.Host.Click("pause");
         play.Wait(0.5f);
@@ -271,6 +279,7 @@ public class JobTests
         using var play = new Play();
         FieldInfo initialized = typeof(FirebaseManager).GetField("firebaseInitialized", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.True(SpinWait.SpinUntil(() => (bool)initialized.GetValue(Manager.Firebase), 5000));
+        Assert.Contains("Analytics: user id " + SystemInfo.deviceUniqueIdentifier, play.Log);
         play.Host.Click("music");
         play.StartLevel();
         play.Dive(0.65f);
