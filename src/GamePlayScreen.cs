@@ -12,7 +12,7 @@ using UnityEngine.UI;
 /// </summary>
 public class GamePlayScreen : BaseScreen
 {
-    #region pulic field
+    #region public field
     public Button pauseBt;
     public Button restartBt;
 
@@ -330,10 +330,10 @@ public class GamePlayScreen : BaseScreen
         }
     }
 
-    private string GetAngleInfo(bool isResutl = false)
+    private string GetAngleInfo(bool isResult = false)
     {
         StringBuilder sb = new StringBuilder(string.Empty);
-        if (!isResutl)
+        if (!isResult)
         {
             sb.Append(Manager.Map.AngleRequire.ToString()).Append(Manager.Local.GetString(STRING_ID.DEGREE));
         }
@@ -359,7 +359,7 @@ public class GamePlayScreen : BaseScreen
     public string GetRotateInfo(bool isResult = false)
     {
         StringBuilder sb = new StringBuilder(string.Empty);
-        switch (Manager.Map.GetDevieType())
+        switch (Manager.Map.GetDiveType())
         {
             case Common.DIVE_TYPE.FORWARD:
                 sb.Append(Manager.Local.GetString(STRING_ID.FORWARD));

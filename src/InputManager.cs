@@ -89,7 +89,7 @@ public class InputManager : MonoBehaviour
                 }
                 else if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                 {
-                    Manager.Map.SwithStickManState(true);
+                    Manager.Map.SwitchStickManState(true);
                 }
                 else if (Manager.Map.GameState == Common.GAME_STATE.FAIL_TURN)
                 {
@@ -121,7 +121,7 @@ public class InputManager : MonoBehaviour
             {
                 if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                 {
-                    Manager.Map.SwithStickManState(false);
+                    Manager.Map.SwitchStickManState(false);
                 }
             }
         }
@@ -147,7 +147,7 @@ public class InputManager : MonoBehaviour
                 }
                 else if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                 {
-                    Manager.Map.SwithStickManState(true);
+                    Manager.Map.SwitchStickManState(true);
                 }
                 else if (Manager.Map.GameState == Common.GAME_STATE.FAIL_TURN)
                 {
@@ -177,7 +177,7 @@ public class InputManager : MonoBehaviour
             {
                 if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                 {
-                    Manager.Map.SwithStickManState(false);
+                    Manager.Map.SwitchStickManState(false);
                 }
             }
         }
@@ -215,7 +215,7 @@ public class InputManager : MonoBehaviour
                     }
                     else if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                     {
-                        Manager.Map.SwithStickManState(true);
+                        Manager.Map.SwitchStickManState(true);
                     }
                     else if (Manager.Map.GameState == Common.GAME_STATE.FAIL_TURN)
                     {
@@ -252,7 +252,7 @@ public class InputManager : MonoBehaviour
                 {
                     if (Manager.Map.GameState == Common.GAME_STATE.JUMP)
                     {
-                        Manager.Map.SwithStickManState(false);
+                        Manager.Map.SwitchStickManState(false);
                     }
                 }
             }

@@ -34,11 +34,11 @@ public class MapManager : MonoBehaviour
   private float rotateResult;
   private int angleResult;
   private Common.ANGLE_RESULT_LEVEL angleResultLevel;
-  private float waterBlashPosX;
+  private float waterBlastPosX;
 
   private float resScale;
 
-  public Common.DIVE_TYPE GetDevieType()
+  public Common.DIVE_TYPE GetDiveType()
   {
     // A pass has already advanced curLevel, so its result names the level just dived.
     return levelInfo[gameState == Common.GAME_STATE.PASS ? curLevel - 1 : curLevel].diveType;
@@ -51,7 +51,7 @@ public class MapManager : MonoBehaviour
   public float AngleResult { get => angleResult; }
   public Common.ANGLE_RESULT_LEVEL AngleResultLevel { get => angleResultLevel; }
 
-  public float WaterBlastPosX { get => waterBlashPosX; set => waterBlashPosX = value; }
+  public float WaterBlastPosX { get => waterBlastPosX; set => waterBlastPosX = value; }
 
   public Common.GAME_STATE GameState { get => gameState; set => gameState = value; }
   public int MaxRetryCount { get => maxTryCount; set => maxTryCount = value; }
@@ -234,7 +234,7 @@ public class MapManager : MonoBehaviour
     levelPlayCount++;
   }
 
-  public void SwithStickManState(bool isCurl)
+  public void SwitchStickManState(bool isCurl)
   {
     if (isCurl)
     {
@@ -290,7 +290,7 @@ public class MapManager : MonoBehaviour
     // Splash loudness grows with entry angle: 0 gives 0.25, 45 gives 0.625 and 90 gives 1.0.
     float volume = 0.25f + 0.75f * (angleResult / 90f);
     Manager.Sound.PlaySound(Common.SOUND_ITEM.INTO_WATER, volume);
-    waterBlastCtrl.Active(waterBlashPosX, volume);
+    waterBlastCtrl.Active(waterBlastPosX, volume);
     var c1 = (rotateResult >= rotateRequire) ? true : false;
     // An angle equal to angleRequire passes, as it is graded GOOD below.
     var c2 = (angleResult <= angleRequire) ? true : false;

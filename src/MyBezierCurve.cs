@@ -32,7 +32,7 @@ public class MyBezierCurve : MonoBehaviour
     /// p1..p4 are the curve's control points in 0..1 space, not world positions. The returned
     /// enumerator is already running, so don't start it again.
     /// </summary>
-    public IEnumerator DoCubicBezierMove(Vector3 start, Vector3 end, float duration, Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4, MoveCallBackFucntion callBack)
+    public IEnumerator DoCubicBezierMove(Vector3 start, Vector3 end, float duration, Vector2 p1, Vector2 p2, Vector2 p3, Vector2 p4, MoveCallBackFunction callBack)
     {
         this.Ps = p1;
         this.P1 = p2;
@@ -53,7 +53,7 @@ public class MyBezierCurve : MonoBehaviour
         return moveMethod;
     }
 
-    public IEnumerator DoLinearMove(Vector3 start, Vector3 end, float duration, MoveCallBackFucntion callBack)
+    public IEnumerator DoLinearMove(Vector3 start, Vector3 end, float duration, MoveCallBackFunction callBack)
     {
         this.Duration = duration;
         this.StartPoint = start;
@@ -78,9 +78,9 @@ public class MyBezierCurve : MonoBehaviour
     #endregion
 
     #region private methods
-    private IEnumerator MoveBezierCoroutine(MoveCallBackFucntion callBack)
+    private IEnumerator MoveBezierCoroutine(MoveCallBackFunction callBack)
     {
-        var starTime = Time.time;
+        var startTime = Time.time;
         var curPer = 0f;
         isStopMove = false;
 
@@ -88,7 +88,7 @@ public class MyBezierCurve : MonoBehaviour
         // removes that overshoot.
         while (curPer <= 1f && !isStopMove)
         {
-            curPer = (Time.time - starTime) / Duration;
+            curPer = (Time.time - startTime) / Duration;
             this.gameObject.transform.position = Lerp(StartPoint, EndPoint, GetCurrentValue(curPer));
             yield return new WaitForEndOfFrame();
         }
@@ -105,15 +105,15 @@ public class MyBezierCurve : MonoBehaviour
         callStackSize--;
     }
 
-    private IEnumerator MoveLinearCoroutine(MoveCallBackFucntion callBack)
+    private IEnumerator MoveLinearCoroutine(MoveCallBackFunction callBack)
     {
-        var starTime = Time.time;
+        var startTime = Time.time;
         var curPer = 0f;
 
         isStopMove = false;
         while (curPer <= 1f && !isStopMove)
         {
-            curPer = (Time.time - starTime) / Duration;
+            curPer = (Time.time - startTime) / Duration;
             this.gameObject.transform.position = Lerp(StartPoint, EndPoint, curPer);
             yield return new WaitForEndOfFrame();
         }
@@ -164,4 +164,4 @@ public class MyBezierCurve : MonoBehaviour
     #endregion
 }
 
-public delegate void MoveCallBackFucntion();
+public delegate void MoveCallBackFunction();

@@ -10,7 +10,7 @@ public class StickManController : MonoBehaviour {
     private Rigidbody2D rd2;
     private SkeletonAnimation spineAniCtrl;
     private MyBezierCurve bezierMove;
-    private MoveCallBackFucntion moveInComplete;
+    private MoveCallBackFunction moveInComplete;
     private Vector2 startPos;
 
     public STICKMAN_STATE state;
