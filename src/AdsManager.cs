@@ -34,7 +34,7 @@ public class AdsManager : MonoBehaviour
     }
     public void Init()
     {
-        string appId = Common.ADMOD_APP_ID;
+        string appId = Common.ADMOB_APP_ID;
         MobileAds.Initialize(appId);
 
         isAdInit = true;
@@ -55,7 +55,7 @@ public class AdsManager : MonoBehaviour
     {
         return new AdRequest.Builder()
                                 .AddTestDevice("SIMULATOR")
-                                .AddTestDevice(Common.ADMOD_TEST_DEVICE_ID)  // My test device.
+                                .AddTestDevice(Common.ADMOB_TEST_DEVICE_ID)  // My test device.
                                 .Build();
     }
 
@@ -67,7 +67,7 @@ public class AdsManager : MonoBehaviour
 
     public void showBannerAd()
     {
-        string adId = Common.ADMOD_BANNER_ID;
+        string adId = Common.ADMOB_BANNER_ID;
         if (Manager.Game.IsRemoveAds)
         {
             return;
@@ -89,7 +89,7 @@ public class AdsManager : MonoBehaviour
         }
         Debug.Log("RequestRewardBasedVideo");
         
-        string adUnitId = Common.ADMOD_VIDEO_ID;
+        string adUnitId = Common.ADMOB_VIDEO_ID;
         rewardBasedVideo.LoadAd(createAdRequest(), adUnitId);
     }
 
@@ -146,7 +146,7 @@ public class AdsManager : MonoBehaviour
             return;
         }
 
-        string adUnitId = Common.ADMOD_INTERSTITIAL;
+        string adUnitId = Common.ADMOB_INTERSTITIAL;
         interstitial = new InterstitialAd(adUnitId);
         interstitial.LoadAd(createAdRequest());
     }

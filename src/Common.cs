@@ -71,11 +71,11 @@ public class Common
 
     public static int INTERSTITIAL_INTERVAL_EASY = 5;
     public static int INTERSTITIAL_INTERVAL = 3;
-    public static string ADMOD_APP_ID = string.Empty;
-    public static string ADMOD_TEST_DEVICE_ID = "YOUR_ADMOB_TEST_DEVICE_ID";
-    public static string ADMOD_BANNER_ID = "YOUR_ADMOB_BANNER_UNIT_ID";
-    public static string ADMOD_VIDEO_ID = "YOUR_ADMOB_REWARDED_VIDEO_UNIT_ID";
-    public static string ADMOD_INTERSTITIAL = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
+    public static string ADMOB_APP_ID = string.Empty;
+    public static string ADMOB_TEST_DEVICE_ID = "YOUR_ADMOB_TEST_DEVICE_ID";
+    public static string ADMOB_BANNER_ID = "YOUR_ADMOB_BANNER_UNIT_ID";
+    public static string ADMOB_VIDEO_ID = "YOUR_ADMOB_REWARDED_VIDEO_UNIT_ID";
+    public static string ADMOB_INTERSTITIAL = "YOUR_ADMOB_INTERSTITIAL_UNIT_ID";
     #endregion
 
     #region Enums
