@@ -109,7 +109,7 @@ public class MapManager : MonoBehaviour
     }
     else
     {
-      maxTryCount = 3;
+      maxTryCount = Common.RETRY_NUMBER;
       PlayerPrefs.SetInt(Common.PREF_MAX_TRY_COUNT_KEY, maxTryCount);
     }
 
@@ -363,7 +363,7 @@ public class MapManager : MonoBehaviour
     SaveGameState();
     // levelPlayCount starts at 0 each session, so no ad is flagged until at least three levels
     // have been loaded.
-    if (levelPlayCount != 0 && levelPlayCount % 3 == 0)
+    if (levelPlayCount != 0 && levelPlayCount % Common.FULL_SCREEN_ADS_INTERVAL == 0)
     {
       isShowAds = true;
     }

@@ -211,7 +211,7 @@ public class StickManController : MonoBehaviour {
         isNewCount = false;
         ChangeColliderShape();
         this.transform.position = startPos;
-        spineAniCtrl.AnimationName = "idle";
+        spineAniCtrl.AnimationName = Common.STICKMAN_SPINE_IDLE;
         this.transform.position = new Vector3(Manager.Map.cliffCtrl.LeftEdgeX + 0.05f, Manager.Map.GetCliffHight() + 0.5f, 0);
         water.GetComponent<BuoyancyEffector2D>().flowMagnitude = 0;
     }
