@@ -34,8 +34,7 @@ public class AdsManager : MonoBehaviour
     }
     public void Init()
     {
-        string appId = Common.ADMOB_APP_ID;
-        MobileAds.Initialize(appId);
+        MobileAds.Initialize(Common.ADMOB_APP_ID);
 
         isAdInit = true;
 
@@ -67,16 +66,12 @@ public class AdsManager : MonoBehaviour
 
     public void showBannerAd()
     {
-        string adId = Common.ADMOB_BANNER_ID;
         if (Manager.Game.IsRemoveAds)
         {
             return;
         }
 
-        bannerView = new BannerView(adId, AdSize.SmartBanner, AdPosition.Bottom);
-
-        AdRequest request = new AdRequest.Builder()
-                .Build();
+        bannerView = new BannerView(Common.ADMOB_BANNER_ID, AdSize.SmartBanner, AdPosition.Bottom);
 
         bannerView.LoadAd(createAdRequest());
     }
@@ -89,8 +84,7 @@ public class AdsManager : MonoBehaviour
         }
         Debug.Log("RequestRewardBasedVideo");
         
-        string adUnitId = Common.ADMOB_VIDEO_ID;
-        rewardBasedVideo.LoadAd(createAdRequest(), adUnitId);
+        rewardBasedVideo.LoadAd(createAdRequest(), Common.ADMOB_VIDEO_ID);
     }
 
     public bool IsRewardVideoReady()
@@ -146,8 +140,7 @@ public class AdsManager : MonoBehaviour
             return;
         }
 
-        string adUnitId = Common.ADMOB_INTERSTITIAL;
-        interstitial = new InterstitialAd(adUnitId);
+        interstitial = new InterstitialAd(Common.ADMOB_INTERSTITIAL);
         interstitial.LoadAd(createAdRequest());
     }
 

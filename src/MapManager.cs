@@ -291,9 +291,9 @@ public class MapManager : MonoBehaviour
     float volume = 0.25f + 0.75f * (angleResult / 90f);
     Manager.Sound.PlaySound(Common.SOUND_ITEM.INTO_WATER, volume);
     waterBlastCtrl.Active(waterBlastPosX, volume);
-    var c1 = (rotateResult >= rotateRequire) ? true : false;
+    var isRotatePass = rotateResult >= rotateRequire;
     // An angle equal to angleRequire passes, as it is graded GOOD below.
-    var c2 = (angleResult <= angleRequire) ? true : false;
+    var isAnglePass = angleResult <= angleRequire;
     if (angleResult == 0)
     {
       angleResultLevel = Common.ANGLE_RESULT_LEVEL.PERFECT;
@@ -307,9 +307,9 @@ public class MapManager : MonoBehaviour
       angleResultLevel = Common.ANGLE_RESULT_LEVEL.GOOD;
     }
 
-    Manager.UI.gamePlayScreen.SetTargetResult(c1, c2);
+    Manager.UI.gamePlayScreen.SetTargetResult(isRotatePass, isAnglePass);
 
-    if (c1 && c2)
+    if (isRotatePass && isAnglePass)
     {
       // On the last level progress is not advanced or saved, so the final level stays the current
       // one.
@@ -382,7 +382,7 @@ public class MapManager : MonoBehaviour
   private void AdjustResolution()
   {
     float myAspect = 0.5625f;
-    float deviceAspect = (float)Screen.width / (float)Screen.height;
+    float deviceAspect = (float)Screen.width / Screen.height;
     if (deviceAspect > myAspect)
     {
       resScale = deviceAspect / myAspect;
